@@ -160,7 +160,7 @@ namespace BrabeTra.Portable.Pages
                 // legend.
                 switch (_chartType)
                 {
-                    case ChartType.Staffing:
+                    case ChartType.Labor:
                         colorList.Add("#D74024"); // for Projected Data: Red
                         colorList.Add("#00BED5"); // for Actual Data: Blue
 

@@ -1,4 +1,5 @@
 using System;
+using BrabeTra.Resources;
 using Xamarin.Forms;
 
 namespace BrabeTra.Portable.Pages
@@ -14,7 +15,7 @@ namespace BrabeTra.Portable.Pages
 		{
 			BackgroundColor = Color.FromHex ("002454");
 			BackgroundImage = "nosignal";
-			var messageTitle = Resources.Labels.OhNo;
+			var messageTitle = Labels.OhNo;
 			var messageContent = string.Empty;
 
 			// A message written as "title|content" is split into a heading and a body. Anything
@@ -28,7 +29,7 @@ namespace BrabeTra.Portable.Pages
 			}
 
 			var title = new Label {
-				Text = String.IsNullOrEmpty(messageTitle)? Resources.Labels.OhNo : messageTitle,
+				Text = String.IsNullOrEmpty(messageTitle)? Labels.OhNo : messageTitle,
 				FontSize = 60,
 				TextColor = Color.White,
 				BackgroundColor = Color.Transparent,

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using BrabeTra.Portable.DataAccess;
 using BrabeTra.Portable.Exceptions;
 using BrabeTra.Portable.Helpers;
+using BrabeTra.Resources;
 using Xamarin.Forms;
 using BrabeTra.Portable.Pages.Templates;
 
@@ -34,7 +35,7 @@ namespace BrabeTra.Portable.Pages
 			BackgroundImage = "background";
 			_businessDateChanged = false;
 			_firstTime = true;
-			NavigationPage.SetBackButtonTitle (this, Resources.Labels.Back);
+			NavigationPage.SetBackButtonTitle (this, Labels.Back);
 
 			// The picker stays hidden and is only focused to show the native dialog. On Android
 			// the maximum allows tomorrow, and the DateSelected handler clamps any later pick back
@@ -86,7 +87,7 @@ namespace BrabeTra.Portable.Pages
 			
 			var dateMenu = new ToolbarItem { 
 				Icon = "anotherdate_active",
-				Text = Resources.Labels.Date,
+				Text = Labels.Date,
 			};
 
 			dateMenu.Clicked += (object sender, EventArgs args) => {
@@ -107,7 +108,7 @@ namespace BrabeTra.Portable.Pages
 			if (Device.RuntimePlatform == "Android") {
 				var androidSettingsMenu = new ToolbarItem { 
 					Icon = "settings_active",
-					Text = Resources.Labels.Date,
+					Text = Labels.Settings,
 				};
 
 				androidSettingsMenu.Clicked += (object sender, EventArgs args) => {
@@ -327,7 +328,7 @@ namespace BrabeTra.Portable.Pages
 
 			_header.Children.Add (
 				new Label {
-					Text = Resources.Labels.Store,
+					Text = Labels.Store,
 					FontSize = 11,
 					VerticalTextAlignment = TextAlignment.Center,
 					BackgroundColor = Color.Transparent,
@@ -448,7 +449,7 @@ namespace BrabeTra.Portable.Pages
 		{
 			Exception caught = null;
 			_storesSummaryView.IsRefreshing = true;
-			Title = string.Format(Resources.Labels.StoreSummary, App.BusinessDate.TitleDate());
+			Title = string.Format(Labels.StoreSummary, App.BusinessDate.TitleDate());
 
 			try {
 				await GetStoreData();
@@ -477,10 +478,10 @@ namespace BrabeTra.Portable.Pages
 				// Expired credentials get a fixed message. The error page is asked to return to
 				// login in every case.
 				if (caught is InvalidCredentialsException)
-					errorMessage = Resources.Labels.CredentialsExpired;
+					errorMessage = Labels.CredentialsExpired;
 				
 
-				await Navigation.PushModalAsync (new ErrorPage (errorMessage, Resources.Labels.OK, true));
+				await Navigation.PushModalAsync (new ErrorPage (errorMessage, Labels.OK, true));
 			}
 
 		}

@@ -1,4 +1,5 @@
 using System;
+using BrabeTra.Resources;
 using Xamarin.Forms;
 
 namespace BrabeTra.Portable.Pages
@@ -19,7 +20,7 @@ namespace BrabeTra.Portable.Pages
 			// Each tab has its own NavigationPage, so pushes from the summary, like store details,
 			// stay inside the summary tab.
 			var summaryPage = new NavigationPage (new StoresSummaryListPage ()) {
-				Title = Resources.Labels.Summary,
+				Title = Labels.Summary,
 				Icon = "grid",
 				BarTextColor = Color.FromHex("002454"),
 			};
@@ -27,7 +28,7 @@ namespace BrabeTra.Portable.Pages
 			Children.Add (summaryPage);
 
 			var settingsPage = new NavigationPage (new SettingsPage ()) {
-				Title = Resources.Labels.Settings,
+				Title = Labels.Settings,
 				Icon = "settings",
 				BarTextColor = Color.FromHex ("002454"),
 			};

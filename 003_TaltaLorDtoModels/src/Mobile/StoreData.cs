@@ -23,9 +23,9 @@ namespace TaltaLor.Dto.Models.Mobile
         /// </summary>
         public enum StatusIndicator
         {
-            Normal = 1,
-            Caution = 2,
-            Warning = 3
+            Info = 1,
+            Warning = 2,
+            Critical = 3
         }
 
         public StatusIndicator Status { get; set; }

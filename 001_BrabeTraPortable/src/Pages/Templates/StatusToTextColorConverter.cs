@@ -1,4 +1,4 @@
-using TaltaLor.Dto.Models.Mobile.ValueData;
+using static TaltaLor.Dto.Models.Mobile.ValueData;
 using System;
 using System.Globalization;
 using Xamarin.Forms;

@@ -1,0 +1,6 @@
+namespace TaltaLor.Enumerations
+{
+    public enum PosCategory
+    {
+    }
+}
