@@ -10,6 +10,7 @@ using BrabeTra.Portable;
 using BrabeTra.Portable.Dependencies;
 using Plugin.Settings;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 
 [assembly: Dependency(typeof(LocalStorage))]
 [assembly: Dependency(typeof(VersionInfo))]
@@ -55,6 +56,7 @@ namespace BrabeTra.Host
             var phone = new Phone();
             Device.PlatformServices = new HostPlatform(runtimePlatform, phone._context);
             Device.Info = new HostDeviceInfo(ScreenSize);
+            ExpressionSearch.Default = new HostExpressionSearch();
             App.ScreenSize = ScreenSize;
             phone.Do(() =>
             {

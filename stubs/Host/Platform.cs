@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -136,6 +138,34 @@ namespace BrabeTra.Host
         public override Size ScaledScreenSize => _screen;
 
         public override double ScalingFactor => 1;
+    }
+
+    /// <summary>
+    /// Finds the views that a RelativeLayout bounds expression reads, so that the layout knows
+    /// what it depends on.
+    /// </summary>
+    public class HostExpressionSearch : IExpressionSearch
+    {
+        public List<T> FindObjects<T>(Expression expression) where T : class
+        {
+            var finder = new Finder();
+            finder.Visit(expression);
+            return finder.Found.OfType<T>().Distinct().ToList();
+        }
+
+        class Finder : ExpressionVisitor
+        {
+            public List<object> Found { get; } = new List<object>();
+
+            protected override Expression VisitMember(MemberExpression node)
+            {
+                if (node.Expression is ConstantExpression constant && node.Member is FieldInfo field)
+                {
+                    Found.Add(field.GetValue(constant.Value));
+                }
+                return base.VisitMember(node);
+            }
+        }
     }
 
     public class SystemResourcesProvider : ISystemResourcesProvider
