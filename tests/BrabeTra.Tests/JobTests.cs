@@ -195,7 +195,7 @@ namespace BrabeTra.Tests
             Start("iOS");
             LogIn(company: "globex", user: "alice", password: "wonder");
 
-            var tabs = Assert.IsAssignableFrom<TabbedPage>(Phone.App.MainPage);
+            var tabs = Assert.IsType<TabContainerPage>(Phone.App.MainPage);
             Assert.Equal(new[] { Labels.Summary, Labels.Settings }, tabs.Children.Select(p => p.Title));
             Assert.IsType<StoresSummaryListPage>(Phone.VisiblePage);
 
