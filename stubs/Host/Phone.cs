@@ -198,7 +198,10 @@ namespace BrabeTra.Host
             return chain;
         }
 
-        static IEnumerable<Element> Logical(Element element)
+        /// <summary>
+        /// The element and its logical descendants, hidden ones too.
+        /// </summary>
+        public static IEnumerable<Element> Logical(Element element)
         {
             yield return element;
             foreach (var child in ((IElementController)element).LogicalChildren)

@@ -128,9 +128,9 @@ namespace BrabeTra.Tests
             var page = Assert.IsType<StoreDetailPage>(Phone.VisiblePage);
             Assert.Contains("== Service", Screen);
             Assert.Contains(string.Format(Labels.NotificationCount, 1), Screen);
-            var list = Elements(page).OfType<ListView>().Single();
+            var list = Phone.Logical(page).OfType<ListView>().Single();
             var service = ((ITemplatedItemsList<Cell>)list.TemplatedItems).GetGroup(2)[0];
-            var critical = Elements(((ViewCell)service).View).OfType<Label>().Single(l => l.Text == "4:12");
+            var critical = Phone.Logical(((ViewCell)service).View).OfType<Label>().Single(l => l.Text == "4:12");
             Assert.Equal(Color.White, critical.TextColor);
             Assert.Equal(Color.FromHex("E31B23"), critical.BackgroundColor);
         }
@@ -145,8 +145,8 @@ namespace BrabeTra.Tests
             var page = Assert.IsType<NotificationPage>(Phone.VisiblePage);
             Assert.Contains("- Cash drawer | Short $20.00", Screen);
             Assert.Contains("- Freezer temp | 12 F", Screen);
-            var list = Elements(page).OfType<ListView>().Single();
-            var icons = list.TemplatedItems.Select(c => Elements(((ViewCell)c).View).OfType<Image>().Single().Source);
+            var list = Phone.Logical(page).OfType<ListView>().Single();
+            var icons = list.TemplatedItems.Select(c => Phone.Logical(((ViewCell)c).View).OfType<Image>().Single().Source);
             Assert.Equal(new[] { "warning_sm", "warning_severe_sm" }, icons.Cast<FileImageSource>().Select(s => s.File));
         }
 
@@ -160,7 +160,7 @@ namespace BrabeTra.Tests
             var page = Assert.IsType<ChartPage>(Phone.VisiblePage);
             Assert.Contains(Labels.Staffing + Environment.NewLine, Screen);
             Assert.Contains(Labels.ScheduledLabor + " | " + Labels.ActualLabor, Screen);
-            var model = Elements(page).OfType<PlotView>().Single().Model;
+            var model = Phone.Logical(page).OfType<PlotView>().Single().Model;
             Assert.Equal(2, model.Series.Count);
             var bottom = model.Axes.Single(a => a.Position == AxisPosition.Bottom);
             Assert.Equal((24 - 1) * 15, bottom.Minimum);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -69,9 +68,6 @@ namespace BrabeTra.Tests
         }
 
         protected string Screen => Phone.Screen();
-
-        protected static IEnumerable<Element> Elements(Element element)
-            => new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Elements));
     }
 
     /// <summary>
