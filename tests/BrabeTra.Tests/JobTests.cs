@@ -81,6 +81,15 @@ namespace BrabeTra.Tests
             LogIn(company: "initech");
             Assert.Contains("The company initech is not set up for mobile access.", Screen);
             Assert.Contains("[" + Labels.OK + "]", Screen);
+            Run("tap " + Labels.OK);
+
+            using (var closed = new StatusServer())
+            {
+                App.ClientContext = closed.Context;
+            }
+            LogIn();
+            Assert.Contains(Labels.NetworkIssue.Split('|')[1], Screen);
+            Assert.Contains("[" + Labels.TryAgain + "]", Screen);
         }
 
         [Fact]
@@ -133,6 +142,9 @@ namespace BrabeTra.Tests
             var critical = Phone.Logical(((ViewCell)service).View).OfType<Label>().Single(l => l.Text == "4:12");
             Assert.Equal(Color.White, critical.TextColor);
             Assert.Equal(Color.FromHex("E31B23"), critical.BackgroundColor);
+
+            ((ITemplatedItemsList<Cell>)list.TemplatedItems).GetGroup(2).HeaderContent.BindingContext = null;
+            service.BindingContext = null;
         }
 
         [Fact]
@@ -155,7 +167,9 @@ namespace BrabeTra.Tests
         {
             Start();
             LogIn();
-            Run("tap Downtown", "tap Labor");
+            Run("tap Downtown");
+            var left = Phone.VisiblePage;
+            Run("back", "tap Downtown", "tap Labor");
 
             var page = Assert.IsType<ChartPage>(Phone.VisiblePage);
             Assert.Contains(Labels.Staffing + Environment.NewLine, Screen);
@@ -169,6 +183,7 @@ namespace BrabeTra.Tests
             Run("back", "tap Sales");
             Assert.Contains(Labels.SalesChartTitle + Environment.NewLine, Screen);
             Assert.Contains(Labels.ProjectedSales + " | " + Labels.ActualSales, Screen);
+            Assert.Empty(left.Navigation.NavigationStack);
         }
 
         [Fact]
@@ -185,6 +200,7 @@ namespace BrabeTra.Tests
 
             Assert.IsType<LoginPage>(Phone.VisiblePage);
             Assert.Equal(string.Empty, Settings.LoginUsername);
+            Assert.True(Security.Credentials.IsEmpty);
             Assert.Equal(string.Empty, new LocalStorage().RetrievePassword("acme.bob"));
             Assert.Null(Settings.ClientContext);
         }

@@ -53,7 +53,7 @@ namespace BrabeTra.Portable.DataAccess
         /// <returns>
         /// True
         /// </returns>
-        /// <exception cref="HttpRequestException">Could not retrieve data.</exception>
+        /// <exception cref="BrabeTra.Portable.Exceptions.NetworkInterruptionException">Could not retrieve data.</exception>
         public async Task<bool> GetData(CancellationToken cancel, string storeNumber, ChartType chart)
         {
             // Uses the versioned base address and the current security credentials.

@@ -118,7 +118,7 @@ namespace BrabeTra.Portable.DataAccess
         /// <param name="cancel">The cancel.</param>
         /// <param name="getAll">if set to <c>true</c> [get all].</param>
         /// <returns>An awaitable task.</returns>
-        /// <exception cref="HttpRequestException">Could not refresh data.</exception>
+        /// <exception cref="BrabeTra.Portable.Exceptions.NetworkInterruptionException">Could not refresh data.</exception>
         public async Task GetStoreData(CancellationToken cancel, bool getAll = true)
         {
             // Marked expired first so a failed fetch leaves the data flagged as stale.

@@ -19,8 +19,8 @@ namespace BrabeTra.Portable.Helpers
         private const string LOGIN_USERNAME_KEY = "LOGIN_USERNAME_KEY";
 
         /// <summary>
-        /// Holds the current session's credentials in memory; it is replaced only by
-        /// RetrieveCredentials and filled in place by StoreCredentials.
+        /// Holds the current session's credentials in memory; it is replaced by
+        /// RetrieveCredentials, filled in place by StoreCredentials and dropped by ClearCredentials.
         /// </summary>
         private static Credential _credential;
 
@@ -67,6 +67,7 @@ namespace BrabeTra.Portable.Helpers
             Settings.LoginUsername = string.Empty;
             Settings.ClientContext = null;
             App.ClientContext = null;
+            _credential = null;
         }
 
         /// <summary>
@@ -132,7 +133,6 @@ namespace BrabeTra.Portable.Helpers
         /// <exception cref="NetworkInterruptionException"></exception>
         /// <exception cref="RtiTimeoutException"></exception>
         /// <exception cref="ServerInternalErrorException">Unhandled However Documented HTTP-500 status</exception>
-        /// <exception cref="HttpRequestException">The request message was already sent by the <see cref="T:System.Net.Http.HttpClient"/> instance. </exception>
         /// <exception cref="WebException">An error occurred using the HTTP protocol on the URL successfully sent from Scheme Object to the SelleVio server. </exception>
         /// <exception cref="ArgumentOutOfRangeException">OS Storage was null on a remember user request.</exception>
         public static async Task Login(string username, string password, bool remember = false)

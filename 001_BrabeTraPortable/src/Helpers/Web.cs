@@ -275,7 +275,6 @@ namespace BrabeTra.Portable.Helpers
         /// <exception cref="ServerInternalErrorException">Unhandled However Documented HTTP-500 status</exception>
         /// <exception cref="NetworkInterruptionException">Possible Network Connectivity issue</exception>
         /// <exception cref="RtiTimeoutException"></exception>
-        /// <exception cref="HttpRequestException">The request message was already sent by the <see cref="T:System.Net.Http.HttpClient"/> instance. </exception>
         /// <exception cref="WebException">An error occurred using the HTTP protocol on the URL successfully sent from Scheme Object to the SelleVio server. </exception>
         private async Task<string> CallEndpoint(CancellationToken cancel, string uri, string content = null)
         {
@@ -326,6 +325,15 @@ namespace BrabeTra.Portable.Helpers
 
                     // With MAX_TRIES of 2, one failed WebException is retried once and the second
                     // failure is reported as a network problem.
+                    if (tryCount >= MAX_TRIES)
+                    {
+                        throw new NetworkInterruptionException(Labels.NetworkIssue);
+                    }
+                }
+                catch (HttpRequestException)
+                {
+                    // HttpClient reports an unreachable server or a dropped connection this way;
+                    // it is retried and reported like a failed WebException.
                     if (tryCount >= MAX_TRIES)
                     {
                         throw new NetworkInterruptionException(Labels.NetworkIssue);

@@ -414,7 +414,7 @@ namespace BrabeTra.Portable.Pages
 
 		/// <summary>
 		/// Cancels the pending load. _cancel is cleared only here after a cancel, or in
-		/// GetStoreData after a load finishes.
+		/// GetStoreData after the load that made it finishes.
 		/// </summary>
 		void CancelLongRunningTask()
 		{
@@ -427,21 +427,22 @@ namespace BrabeTra.Portable.Pages
 
 		async Task GetStoreData()
 		{	
-			// A new source is made for each load. The lambda reads the field, so if the field is
-			// cleared it may run into a null.
-			_cancel = new CancellationTokenSource ();
+			// A new source is made for each load, and the lambda keeps its own, since the field
+			// may be cleared or replaced while the load runs.
+			var cancel = _cancel = new CancellationTokenSource ();
 
 			await Task.Run (
 				() => {
 					// The full reload flag is true only on the first load or after a date change.
 					// Otherwise the stored data is reused when switching screens.
-					return App.StoreData.GetStoreData (_cancel.Token, _firstTime || _businessDateChanged);
-				}, _cancel.Token);
+					return App.StoreData.GetStoreData (cancel.Token, _firstTime || _businessDateChanged);
+				}, cancel.Token);
 
 			//We do not want to keep pulling data upon screen toggle unless business date changed
 			_firstTime = false;
 			_businessDateChanged = false;
-			_cancel = null;
+			if (_cancel == cancel)
+				_cancel = null;
 		}
 
 

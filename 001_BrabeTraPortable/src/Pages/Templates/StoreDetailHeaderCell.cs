@@ -135,14 +135,19 @@ namespace BrabeTra.Portable.Pages.Templates
         }
 
         /// <summary>
-        /// The whole cell is rebuilt each time the binding context changes, because the layout
-        /// depends on the data.
+        /// The whole cell is rebuilt each time the binding context changes to a detail, because
+        /// the layout depends on the data; a cleared context keeps the last contents.
         /// </summary>
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
 
             var binding = BindingContext as StoreDetailBinding;
+            if (binding == null)
+            {
+                return;
+            }
+
             BuildCellContents(binding);
         }
     }

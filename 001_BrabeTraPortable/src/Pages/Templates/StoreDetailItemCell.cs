@@ -129,8 +129,11 @@ namespace BrabeTra.Portable.Pages.Templates
 
             grid.Children.Add(vertBoxView, 1, 0);
             // The vertical separator sits in the left gutter and spans every row. If the binding
-            // is empty, rowCount is 0.
-            Grid.SetRowSpan(vertBoxView, rowCount);
+            // is empty, rowCount is 0, which is no valid span, so the separator keeps one row.
+            if (rowCount > 0)
+            {
+                Grid.SetRowSpan(vertBoxView, rowCount);
+            }
 
             View = grid;
         }
@@ -139,6 +142,10 @@ namespace BrabeTra.Portable.Pages.Templates
         {
             base.OnBindingContextChanged();
             var valueData = BindingContext as List<ValueData>;
+            if (valueData == null)
+            {
+                return;
+            }
 
             BuildCellContents(valueData);
         }
