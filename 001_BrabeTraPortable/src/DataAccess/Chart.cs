@@ -1,7 +1,6 @@
 namespace BrabeTra.Portable.DataAccess
 {
     using System;
-    using System.Net.Http;
     using System.Threading;
     using System.Threading.Tasks;
 

@@ -3,7 +3,6 @@ namespace BrabeTra.Portable.DataAccess
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using System.Net.Http;
     using System.Threading;
     using System.Threading.Tasks;
 

@@ -98,11 +98,11 @@ namespace BrabeTra.Portable.Pages
             // Header cells send the chart name as a string; Enum.Parse throws if it names no
             // ChartType member, and it is case-sensitive. Only the shown page listens, so a page
             // that was left neither opens charts nor is kept alive by the subscription.
-            Appearing += (o, e) => MessagingCenter.Subscribe<StoreDetailHeaderCell, string>(this, "CHART_MESSAGE", (sender, arg) => {
+            Appearing += (o, e) => MessagingCenter.Subscribe<StoreDetailHeaderCell, string>(this, StoreDetailHeaderCell.CHART_MESSAGE, (sender, arg) => {
                 var chartType = (ChartType)Enum.Parse(typeof(ChartType), arg);
                 Navigation.PushAsync(new ChartPage(store.StoreInfo.Number, store.StoreInfo.Name, chartType));
             });
-            Disappearing += (o, e) => MessagingCenter.Unsubscribe<StoreDetailHeaderCell, string>(this, "CHART_MESSAGE");
+            Disappearing += (o, e) => MessagingCenter.Unsubscribe<StoreDetailHeaderCell, string>(this, StoreDetailHeaderCell.CHART_MESSAGE);
 
             Content = _pageRelativeLayout;
         }
