@@ -22,8 +22,8 @@ namespace BrabeTra.Portable.Helpers
         {
             get
             {
-                var encryptedString = AppSettings.GetValueOrDefault(ClientContextKey, string.Empty);
-                var deserialized = JsonConvert.DeserializeObject(encryptedString, typeof(ClientContextModel));
+                var serializedObject = AppSettings.GetValueOrDefault(ClientContextKey, string.Empty);
+                var deserialized = JsonConvert.DeserializeObject(serializedObject, typeof(ClientContextModel));
 
                 return (ClientContextModel)deserialized;
             }

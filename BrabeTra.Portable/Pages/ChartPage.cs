@@ -303,21 +303,21 @@ namespace BrabeTra.Portable.Pages
         }
 
         /// <summary>
-        /// Both arrays are read at the same index, so data2 must be at least as long as data1.
+        /// Both arrays are read at the same index, so actual must be at least as long as projected.
         /// Index i stands for minute i*15 of the business day, so 96 entries cover 24 hours. Max
         /// throws on an empty array.
         /// </summary>
-        private void BuildLineChart(double[] data1, double[] data2, OxyColor color1, OxyColor color2)
+        private void BuildLineChart(double[] projected, double[] actual, OxyColor projectedColor, OxyColor actualColor)
         {
-            var maxValue = Math.Max(data1.Max(), data2.Max());
+            var maxValue = Math.Max(projected.Max(), actual.Max());
 
             // Setting DataRange to avoid read empty data 
             var startIndex = 0;
             // First slot where either series is above zero. If no slot is, startIndex and
             // stopIndex both stay 0 and only slot 0 is plotted.
-            for (var i = 0; i < data1.Length; i++)
+            for (var i = 0; i < projected.Length; i++)
             {
-                if (!(data1[i] > 0) && !(data2[i] > 0))
+                if (!(projected[i] > 0) && !(actual[i] > 0))
                 {
                     continue;
                 }
@@ -328,9 +328,9 @@ namespace BrabeTra.Portable.Pages
 
             var stopIndex = 0;
             // Last slot where either series is above zero, which trims the empty tail of the day.
-            for (var i = data1.Length - 1; i >= 0; i--)
+            for (var i = projected.Length - 1; i >= 0; i--)
             {
-                if (!(data1[i] > 0) && !(data2[i] > 0))
+                if (!(projected[i] > 0) && !(actual[i] > 0))
                 {
                     continue;
                 }
@@ -345,20 +345,20 @@ namespace BrabeTra.Portable.Pages
             var start = DateTime.Parse(plotBaseDate);
 
             var series = new List<LineSeries>();
-            var linesSeries1 = new LineSeries
+            var projectedSeries = new LineSeries
             {
                 StrokeThickness = 2,
                 MarkerSize = 1,
                 FontSize = 8,
-                Color = color1
+                Color = projectedColor
             };
 
-            var linesSeries2 = new LineSeries
+            var actualSeries = new LineSeries
             {
                 StrokeThickness = 2,
                 MarkerSize = 1,
                 FontSize = 8,
-                Color = color2
+                Color = actualColor
             };
 
             for (var i = startIndex; i <= stopIndex; i++)
@@ -366,21 +366,21 @@ namespace BrabeTra.Portable.Pages
                 // X is minutes since midnight: slot 34 gives 510, which is 8:30.
                 var xValue = i * 15;
 
-                var yValue = data1[i];
+                var yValue = projected[i];
                 var point = new DataPoint(xValue, yValue);
-                linesSeries1.Points.Add(point);
+                projectedSeries.Points.Add(point);
 
-                yValue = data2[i];
+                yValue = actual[i];
                 point = new DataPoint(xValue, yValue);
-                linesSeries2.Points.Add(point);
+                actualSeries.Points.Add(point);
             }
 
-            series.Add(linesSeries1);
-            series.Add(linesSeries2);
+            series.Add(projectedSeries);
+            series.Add(actualSeries);
 
             // One empty slot of padding on each side: with slots 28 to 80 the axis runs from 405
             // to 1215. Labels come every 60 minutes, so 540 displays as "9a" and 780 as "1p".
-            var linearAxis1 = new LinearAxis
+            var timeAxis = new LinearAxis
             {
                 FontSize = 8,
                 IsPanEnabled = false,
@@ -395,7 +395,7 @@ namespace BrabeTra.Portable.Pages
 
             // The Y axis starts at 0 and leaves 10% headroom: a peak of 250 gives a top of 275. If
             // every value is 0, minimum and maximum are equal.
-            var linearAxis2 = new LinearAxis
+            var valueAxis = new LinearAxis
             {
                 FontSize = 8,
                 IsPanEnabled = false,
@@ -404,8 +404,8 @@ namespace BrabeTra.Portable.Pages
                 Minimum = 0
             };
 
-            _model.Axes.Add(linearAxis2);
-            _model.Axes.Add(linearAxis1);
+            _model.Axes.Add(valueAxis);
+            _model.Axes.Add(timeAxis);
 
             foreach (var lineSeries in series)
             {

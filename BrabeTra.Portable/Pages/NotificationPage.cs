@@ -41,9 +41,9 @@ namespace BrabeTra.Portable.Pages
             // The items are copied once into the list's source, so later changes to the passed-in
             // sequence do not appear in the list.
             var observableData = new ObservableCollection<NotificationData>();
-            foreach (var store in data)
+            foreach (var notification in data)
             {
-                observableData.Add(store);
+                observableData.Add(notification);
             }
 
             var cellTemplate = new DataTemplate(typeof(NotificationCell));

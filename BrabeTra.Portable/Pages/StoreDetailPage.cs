@@ -152,12 +152,12 @@ namespace BrabeTra.Portable.Pages
 
         void BuildNotificationStack(StoreBinding store)
         {
-            var icon = new Image()
+            var arrowIcon = new Image()
             {
                 Source = "arrow_ffce5b"
             };
 
-            var warning_icon = new Image()
+            var warningIcon = new Image()
             {
                 Source = "warning_info_sm"
             };
@@ -176,9 +176,9 @@ namespace BrabeTra.Portable.Pages
                 Orientation = StackOrientation.Horizontal,
                 Children = {
                     new BoxView { WidthRequest = 8, BackgroundColor = Color.Transparent },
-                    warning_icon,
+                    warningIcon,
                     textLabel,
-                    icon,
+                    arrowIcon,
                     new BoxView { WidthRequest = 5, BackgroundColor = Color.Transparent }
                 },
                 VerticalOptions = LayoutOptions.FillAndExpand
@@ -200,7 +200,7 @@ namespace BrabeTra.Portable.Pages
 
             // The same recognizer sits on the icon, the label and their row, so a tap on any of
             // them opens the notification list; the arrow icon gets no recognizer of its own.
-            warning_icon.GestureRecognizers.Add(tapGestureRecognizer);
+            warningIcon.GestureRecognizers.Add(tapGestureRecognizer);
             textLabel.GestureRecognizers.Add(tapGestureRecognizer);
             content.GestureRecognizers.Add(tapGestureRecognizer);
 

@@ -14,7 +14,7 @@ namespace BrabeTra.Portable.Pages
 		/// <summary>
 		/// Subscribers get the new CurrentPage.Id as a string, not the page itself.
 		/// </summary>
-		public const string TABBED_PAGE_CHANGED_MESAGE = "TabbedPageChagedMessage";
+		public const string TABBED_PAGE_CHANGED_MESSAGE = "TabbedPageChagedMessage";
 		public TabContainerPage()
 		{
 			// Each tab has its own NavigationPage, so pushes from the summary, like store details,
@@ -45,7 +45,7 @@ namespace BrabeTra.Portable.Pages
 		private void OnCurrentPageChanged(object sender, EventArgs args)
 		{
 			// Notify subscribers which tab page is now current
-			MessagingCenter.Send(this, TABBED_PAGE_CHANGED_MESAGE, CurrentPage.Id.ToString());
+			MessagingCenter.Send(this, TABBED_PAGE_CHANGED_MESSAGE, CurrentPage.Id.ToString());
 		}
 	}
 }

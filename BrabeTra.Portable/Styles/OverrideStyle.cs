@@ -73,7 +73,7 @@ namespace BrabeTra.Portable.Styles
         /// <summary>
         /// Spacer label 48 format
         /// </summary>
-        public const string SPACER_LABEL_24 = "SPACER_LABEL_48";
+        public const string SPACER_LABEL_48 = "SPACER_LABEL_48";
 
         /// <summary>
         /// Last refresh label format

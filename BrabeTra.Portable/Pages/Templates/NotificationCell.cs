@@ -95,7 +95,7 @@ namespace BrabeTra.Portable.Pages.Templates
         public NotificationsListHeaderCell()
         {
 
-            var rowWrapper = new Label
+            var storeNameLabel = new Label
             {
                 BackgroundColor = Color.Transparent,
                 VerticalTextAlignment = TextAlignment.Center,
@@ -103,7 +103,7 @@ namespace BrabeTra.Portable.Pages.Templates
                 LineBreakMode = LineBreakMode.TailTruncation,
                 TextColor = Color.White
             };
-            rowWrapper.SetBinding(Label.TextProperty, "StoreName");
+            storeNameLabel.SetBinding(Label.TextProperty, "StoreName");
 
             var innerStoreGrid = new Grid
             {          
@@ -125,7 +125,7 @@ namespace BrabeTra.Portable.Pages.Templates
 
             // Column 1 is the star column, leaving 10 units of margin on the left and 25 on the
             // right.
-            innerStoreGrid.Children.Add(rowWrapper, 1, 1);
+            innerStoreGrid.Children.Add(storeNameLabel, 1, 1);
 
             innerStoreGrid.Children.Add(new BoxView { HeightRequest = 1, Color = Color.FromHex("7E8083"), HorizontalOptions = LayoutOptions.FillAndExpand }, 0, 0);
             innerStoreGrid.Children.Add(new BoxView { HeightRequest = 2, Color = Color.FromHex("FFC425"), HorizontalOptions = LayoutOptions.FillAndExpand }, 0, 2);

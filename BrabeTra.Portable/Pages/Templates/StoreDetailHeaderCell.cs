@@ -3,7 +3,6 @@ using BrabeTra.Portable.Styles;
 using BrabeTra.Resources;
 using System.Collections.Generic;
 using System.Linq;
-using ValueData = TaltaLor.Dto.Models.Mobile.OperationalValueData;
 using Xamarin.Forms;
 
 namespace BrabeTra.Portable.Pages.Templates
@@ -30,7 +29,7 @@ namespace BrabeTra.Portable.Pages.Templates
 
             // The last column holds the chart button, so its width depends on the platform: 25 on
             // iOS and 35 elsewhere.
-            int charSize = Device.RuntimePlatform == Device.iOS ? 25 : 35;
+            int chartColumnWidth = Device.RuntimePlatform == Device.iOS ? 25 : 35;
 
             var grid = new Grid
             {
@@ -41,7 +40,7 @@ namespace BrabeTra.Portable.Pages.Templates
                 {
                     new ColumnDefinition {Width = new GridLength(10, GridUnitType.Absolute)},
                     new ColumnDefinition {Width = new GridLength(1, GridUnitType.Star)},
-                    new ColumnDefinition {Width = new GridLength(charSize, GridUnitType.Absolute)}
+                    new ColumnDefinition {Width = new GridLength(chartColumnWidth, GridUnitType.Absolute)}
                 }
             };
             // The rows are a 1-unit top divider, the label row and a 2-unit accent line, in that
@@ -71,34 +70,34 @@ namespace BrabeTra.Portable.Pages.Templates
 
             grid.Children.Add(label, 1, 1);
 
-            var boxViewBottomOne = new BoxView
+            var topDivider = new BoxView
             {
                 HeightRequest = 1,
                 Color = Color.FromHex("7E8083"),
                 HorizontalOptions = LayoutOptions.FillAndExpand
             };
 
-            grid.Children.Add(boxViewBottomOne, 0, 0);
-            Grid.SetColumnSpan(boxViewBottomOne, 3);
+            grid.Children.Add(topDivider, 0, 0);
+            Grid.SetColumnSpan(topDivider, 3);
 
-            var boxViewBottomTwo = new BoxView
+            var bottomAccentLine = new BoxView
             {
                 HeightRequest = 2,
                 Color = Color.FromHex("FFC425"),
                 HorizontalOptions = LayoutOptions.FillAndExpand
             };
 
-            grid.Children.Add(boxViewBottomTwo, 0, 2);
+            grid.Children.Add(bottomAccentLine, 0, 2);
             // The span uses the live column count so the accent line also covers the Android
             // margin column.
-            Grid.SetColumnSpan(boxViewBottomTwo, grid.ColumnDefinitions.Count);
+            Grid.SetColumnSpan(bottomAccentLine, grid.ColumnDefinitions.Count);
 
             // Chart identifiers are gathered from every value in every group of the binding. The
             // button and the tap handler appear only when at least one value has a chart.
             var charts = binding.SelectMany(x => x).Where(y => y.Chart.HasValue).Select(z => z.Chart.ToString()).ToList();
             if (charts.Count > 0)
             {
-                var chartImage = new Button
+                var chartButton = new Button
                 {
                     Image = "arrow_ffce5b",
                     BackgroundColor = Color.Transparent,
@@ -106,21 +105,21 @@ namespace BrabeTra.Portable.Pages.Templates
                     BorderColor = Color.Transparent,
                     HorizontalOptions = LayoutOptions.FillAndExpand
                 };
-                chartImage.FontSize = 8;
+                chartButton.FontSize = 8;
 
-                chartImage.Clicked += (object sender, System.EventArgs args) =>
+                chartButton.Clicked += (object sender, System.EventArgs args) =>
                 {
                     ShowChart(charts);
                 };
 
-                grid.Children.Add(chartImage, 2, 1);
+                grid.Children.Add(chartButton, 2, 1);
 
-                var chartLabel = new TapGestureRecognizer();
-                chartLabel.Tapped += (object sender, System.EventArgs args) =>
+                var chartTap = new TapGestureRecognizer();
+                chartTap.Tapped += (object sender, System.EventArgs args) =>
                 {
                     ShowChart(charts);
                 };
-                label.GestureRecognizers.Add(chartLabel);
+                label.GestureRecognizers.Add(chartTap);
             }
 
             View = grid;

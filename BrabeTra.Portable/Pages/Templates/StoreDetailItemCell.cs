@@ -2,7 +2,6 @@ using TaltaLor.Dto.Models.Mobile;
 using BrabeTra.Portable.Styles;
 using BrabeTra.Resources;
 using System.Collections.Generic;
-using ValueData = TaltaLor.Dto.Models.Mobile.OperationalValueData;
 using System.Linq;
 
 using Xamarin.Forms;
@@ -16,7 +15,7 @@ namespace BrabeTra.Portable.Pages.Templates
         /// the count divided by two, rounded up. For example, 5 values give 3 rows (0–2 on the
         /// left, 3–4 on the right) and a height of 165.
         /// </summary>
-        private void BuildCellContents(IReadOnlyList<ValueData> binding)
+        private void BuildCellContents(IReadOnlyList<OperationalValueData> binding)
         {
             // Each row is 55 units high, and the cell height must match the number of grid rows or
             // they will clip.
@@ -94,19 +93,19 @@ namespace BrabeTra.Portable.Pages.Templates
                 // Indexes below rowCount go in column 0. The rest wrap into column 2 and restart
                 // at row 0.
                 var col = i < rowCount ? 0 : 2;
-                var row1 = i < rowCount ? i : i - rowCount;
+                var rowIndex = i < rowCount ? i : i - rowCount;
 
-                var PrimaryBoxView = new BoxView { BackgroundColor = hasStatusColor ? foregroundColor : Color.White};
+                var statusBoxView = new BoxView { BackgroundColor = hasStatusColor ? foregroundColor : Color.White};
 
-                grid.Children.Add(PrimaryBoxView, col, row1);
+                grid.Children.Add(statusBoxView, col, rowIndex);
                 // The colour box spans the value column and the 25-unit gutter after it, so the
                 // status colour fills both.
-                Grid.SetColumnSpan(PrimaryBoxView, 2);
+                Grid.SetColumnSpan(statusBoxView, 2);
 
-                grid.Children.Add(PrimaryBoxView, col, row1);
-                Grid.SetColumnSpan(PrimaryBoxView, 2);
+                grid.Children.Add(statusBoxView, col, rowIndex);
+                Grid.SetColumnSpan(statusBoxView, 2);
 
-                grid.Children.Add(row, col, row1);
+                grid.Children.Add(row, col, rowIndex);
 
                 var boxView = new BoxView
                 {
@@ -116,7 +115,7 @@ namespace BrabeTra.Portable.Pages.Templates
 
                 // The divider under each row spans all columns. When the left and right halves
                 // share a row, it is added twice.
-                grid.Children.Add(boxView, 0, row1);
+                grid.Children.Add(boxView, 0, rowIndex);
                 Grid.SetColumnSpan(boxView, grid.ColumnDefinitions.Count);
             }
 
@@ -141,7 +140,7 @@ namespace BrabeTra.Portable.Pages.Templates
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
-            var valueData = BindingContext as List<ValueData>;
+            var valueData = BindingContext as List<OperationalValueData>;
             if (valueData == null)
             {
                 return;

@@ -57,22 +57,22 @@ namespace BrabeTra.Portable.Pages.Templates
 
             grid.Children.Add(storeLabel, 1, 0);
 
-            var bb = new BoxView { Color = Color.FromHex("FFE4AA") };
+            var bottomBorder = new BoxView { Color = Color.FromHex("FFE4AA") };
 
-            grid.Children.Add(bb, 0, 1);
-            Grid.SetColumnSpan(bb, 2);
+            grid.Children.Add(bottomBorder, 0, 1);
+            Grid.SetColumnSpan(bottomBorder, 2);
 
             // A 2-unit separator column comes after the 5-unit margin and the 135-unit name
             // column, so 142 units are used before any values.
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(2, GridUnitType.Absolute) });
 
-            var spaceBox = new BoxView { 
+            var storeDivider = new BoxView { 
                 BackgroundColor = Color.FromHex("D5D6D7")};
 
-            grid.Children.Add(spaceBox, 2, 0);
-            Grid.SetRowSpan(spaceBox, 2);
+            grid.Children.Add(storeDivider, 2, 0);
+            Grid.SetRowSpan(storeDivider, 2);
 
-            var shouldBreak = true;
+            var haveRoomForAllValues = true;
 
             foreach (OperationalValueData valueData in binding.StoreSummaryItems)
             {
@@ -86,7 +86,7 @@ namespace BrabeTra.Portable.Pages.Templates
                 // values fit (142 + 3 × 86 = 400) and a fourth is cut off.
                 if (possibleWidth + 80 > binding.Width)
                 {
-                    shouldBreak = false;
+                    haveRoomForAllValues = false;
                     break;
                 }
 
@@ -103,31 +103,31 @@ namespace BrabeTra.Portable.Pages.Templates
                     HorizontalTextAlignment = TextAlignment.End
                 }, grid.ColumnDefinitions.Count - 1, 0);
 
-                var bb1 = new BoxView { Color = Color.FromHex("FFE4AA") };
+                var valueBottomBorder = new BoxView { Color = Color.FromHex("FFE4AA") };
 
-                grid.Children.Add(bb1, grid.ColumnDefinitions.Count - 1, 1);
-                Grid.SetColumnSpan(bb1, 2);
+                grid.Children.Add(valueBottomBorder, grid.ColumnDefinitions.Count - 1, 1);
+                Grid.SetColumnSpan(valueBottomBorder, 2);
 
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(5, GridUnitType.Absolute) });
                 grid.Children.Add(new BoxView { BackgroundColor = color }, grid.ColumnDefinitions.Count - 1, 0);
 
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Absolute) });
 
-                var spaceBox1 = new BoxView { BackgroundColor = Color.FromHex("C8CACB") };
+                var valueDivider = new BoxView { BackgroundColor = Color.FromHex("C8CACB") };
 
-                grid.Children.Add(spaceBox1, grid.ColumnDefinitions.Count - 1, 0);
-                Grid.SetRowSpan(spaceBox1, 2);
+                grid.Children.Add(valueDivider, grid.ColumnDefinitions.Count - 1, 0);
+                Grid.SetRowSpan(valueDivider, 2);
             }
 
             // When values were cut off, an extra 80-unit column is added, and the closing divider
             // below lands in it.
-            if (!shouldBreak)
+            if (!haveRoomForAllValues)
             {
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(80, GridUnitType.Absolute) });
             }
 
-            var bbLeft = new BoxView { Color = Color.FromHex("FFE4AA") };
-            grid.Children.Add(bbLeft, grid.ColumnDefinitions.Count - 1,1);
+            var lastBottomBorder = new BoxView { Color = Color.FromHex("FFE4AA") };
+            grid.Children.Add(lastBottomBorder, grid.ColumnDefinitions.Count - 1,1);
 
             View = grid;
         }
