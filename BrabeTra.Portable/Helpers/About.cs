@@ -12,7 +12,7 @@ namespace BrabeTra.Portable.Helpers
     {
         public static string GetAppVersion()
         {
-            IVersionInfo versionProvider = DependencyService.Get<BrabeTra.Portable.Dependencies.IVersionInfo>();
+            IVersionInfo versionProvider = DependencyService.Get<IVersionInfo>();
             // This fallback label is returned when no platform version provider is registered.
             string verString = Labels.NoVersionInfoAvailable;
             if (versionProvider != null)
@@ -25,8 +25,7 @@ namespace BrabeTra.Portable.Helpers
             // The version is the four-part number taken from the assembly-qualified type name. If
             // none is found, the result is an empty string.
             var re = new Regex(@"\d+\.\d+\.\d+\.\d+");
-            string versionStr = re.Match(typeof(About).AssemblyQualifiedName).Value;
-            return versionStr;
+            return re.Match(typeof(About).AssemblyQualifiedName).Value;
         }
 
         public async static Task<Dictionary<string, string>> GetServerVersion()

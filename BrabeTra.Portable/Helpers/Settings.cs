@@ -23,9 +23,7 @@ namespace BrabeTra.Portable.Helpers
             get
             {
                 var serializedObject = AppSettings.GetValueOrDefault(ClientContextKey, string.Empty);
-                var deserialized = JsonConvert.DeserializeObject(serializedObject, typeof(ClientContextModel));
-
-                return (ClientContextModel)deserialized;
+                return (ClientContextModel)JsonConvert.DeserializeObject(serializedObject, typeof(ClientContextModel));
             }
             set
             {

@@ -366,13 +366,8 @@ namespace BrabeTra.Portable.Pages
                 // X is minutes since midnight: slot 34 gives 510, which is 8:30.
                 var xValue = i * 15;
 
-                var yValue = projected[i];
-                var point = new DataPoint(xValue, yValue);
-                projectedSeries.Points.Add(point);
-
-                yValue = actual[i];
-                point = new DataPoint(xValue, yValue);
-                actualSeries.Points.Add(point);
+                projectedSeries.Points.Add(new DataPoint(xValue, projected[i]));
+                actualSeries.Points.Add(new DataPoint(xValue, actual[i]));
             }
 
             series.Add(projectedSeries);

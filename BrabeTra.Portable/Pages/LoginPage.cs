@@ -59,7 +59,7 @@ namespace BrabeTra.Portable.Pages
 
             var versionLabel = new Label
             {
-                Text = $"{Labels.Version} {Helpers.About.GetAppVersion()}",
+                Text = $"{Labels.Version} {About.GetAppVersion()}",
                 HorizontalOptions = LayoutOptions.Center,
                 Style = Application.Current.Resources["COPYRIGHT_LABEL"] as Style
             };
@@ -185,8 +185,7 @@ namespace BrabeTra.Portable.Pages
 
         private static async Task CheckVersion()
         {
-            var serverVersionInfo = await new Web().CallVersionEndpoint();
-            App.ServerVersionInfo = serverVersionInfo;
+            App.ServerVersionInfo = await new Web().CallVersionEndpoint();
         }
 
         private async Task Login(string usr, string pwd)

@@ -124,7 +124,7 @@ namespace BrabeTra.Portable.Pages
 
 			_storesSummaryView = new ListView {
 				ItemsSource = _itemData,
-				ItemTemplate = new DataTemplate (typeof(Pages.Templates.StoresSummaryCell)),
+				ItemTemplate = new DataTemplate (typeof(StoresSummaryCell)),
 				BackgroundColor = Color.Transparent,
 				SeparatorVisibility = SeparatorVisibility.None,
 				IsRefreshing = true,

@@ -49,8 +49,8 @@ namespace BrabeTra.Portable.Pages.Templates
             {
                 Color foregroundColor;
                 Color backgroundColor;
-                var valueData = (TaltaLor.Dto.Models.Mobile.ValueData) binding[i];
-                var hasStatusColor = AppStyles.GetSeverityColors(((TaltaLor.Dto.Models.Mobile.ValueData)binding[i]).Status, out backgroundColor, out foregroundColor);
+                var valueData = binding[i];
+                var hasStatusColor = AppStyles.GetSeverityColors(valueData.Status, out backgroundColor, out foregroundColor);
 
                 // Severity shading is turned off when the business date is today, so only past
                 // days show status colours.

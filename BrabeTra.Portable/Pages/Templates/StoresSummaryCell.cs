@@ -94,10 +94,10 @@ namespace BrabeTra.Portable.Pages.Templates
 
                 // As in the detail cells, status colours are hidden when the business date is
                 // today.
-                var color = App.BusinessDate.Date == System.DateTime.Now.Date ? Color.Transparent : conv.Convert(((TaltaLor.Dto.Models.Mobile.ValueData)valueData).Status);
+                var color = App.BusinessDate.Date == System.DateTime.Now.Date ? Color.Transparent : conv.Convert(valueData.Status);
 
                 grid.Children.Add(new Label {
-                    BackgroundColor = color, Text = ((TaltaLor.Dto.Models.Mobile.ValueData)valueData).Value,
+                    BackgroundColor = color, Text = valueData.Value,
                     FontSize = 13,
                     VerticalTextAlignment = TextAlignment.Center,
                     HorizontalTextAlignment = TextAlignment.End
