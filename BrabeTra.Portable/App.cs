@@ -21,7 +21,7 @@ namespace BrabeTra.Portable
         {
             // With no client context the default host is used, so calls before login go to that
             // host.
-            get { return ClientContext != null ? (PROTOCOL + ClientContext.Dns) : ("https://" + DEFAULT_HOST); }
+            get { return ClientContext != null ? (PROTOCOL + ClientContext.Dns) : (PROTOCOL + DEFAULT_HOST); }
         }
 
         public static Store StoreData { get; set; }

@@ -8,7 +8,7 @@ namespace BrabeTra.Portable.Helpers
         /// <summary>
         /// Data column labels/model and contents width on single page.
         /// </summary>
-        public const int DATA_COLUMN_WIDTH = 0x50;
+        public const int DATA_COLUMN_WIDTH = 80;
 
         /// <summary>
         /// Data column divider line minimum width
@@ -38,7 +38,7 @@ namespace BrabeTra.Portable.Helpers
         /// <summary>
         /// Store name column width on single page.
         /// </summary>
-        public const int STORE_NAME_COLUMN_WIDTH = 0x87;
+        public const int STORE_NAME_COLUMN_WIDTH = 135;
 
         /// <summary>
         /// Store name column dividers width
@@ -48,7 +48,7 @@ namespace BrabeTra.Portable.Helpers
         /// <summary>
         /// Activity indicator height!
         /// </summary>
-        public const int ACTIVITY_INDICATOR_HEIGHT = 0x3C;
+        public const int ACTIVITY_INDICATOR_HEIGHT = 60;
 
         /// <summary>
         /// Status image width on page.
@@ -63,7 +63,7 @@ namespace BrabeTra.Portable.Helpers
         /// <summary>
         /// The height of the last refresh banner
         /// </summary>
-        public const int LAST_REFRESH_HEIGHT = 0x14;
+        public const int LAST_REFRESH_HEIGHT = 20;
 
         /// <summary>
         /// The height of the infobar!

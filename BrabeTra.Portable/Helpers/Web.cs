@@ -373,27 +373,27 @@ namespace BrabeTra.Portable.Helpers
         {
             // Every non-success status clears credentials before mapping, including 400 and 426.
             Security.ClearCredentials();
-            if ((int)status == 501)
+            if (status == HttpStatusCode.NotImplemented)
             {
                 throw new ClientNotConfiguredException(message);
             }
 
-            if ((int)status == 426)
+            if (status == HttpStatusCode.UpgradeRequired)
             {
                 throw new IncorrectSelleVioVersionException(message);
             }
 
-            if ((int)status == 401)
+            if (status == HttpStatusCode.Unauthorized)
             {
                 throw new InvalidCredentialsException(Labels.InvalidLogin);
             }
 
-            if ((int)status == 400)
+            if (status == HttpStatusCode.BadRequest)
             {
                 throw new NetworkInterruptionException(message);
             }
 
-            if ((int)status == 412)
+            if (status == HttpStatusCode.PreconditionFailed)
             {
                 throw new UserNotConfiguredException(message);
             }

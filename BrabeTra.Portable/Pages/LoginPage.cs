@@ -4,6 +4,7 @@ using TaltaLor.Dto.Models.Mobile;
 using BrabeTra.Portable.Controls;
 using BrabeTra.Portable.Exceptions;
 using BrabeTra.Portable.Helpers;
+using BrabeTra.Portable.Styles;
 using BrabeTra.Resources;
 using Xamarin.Forms;
 
@@ -35,7 +36,7 @@ namespace BrabeTra.Portable.Pages
 
             // The "as" cast leaves the style null, and the labels unstyled, when the resource is
             // not a Style; a missing key throws instead.
-            var loginLabelStyle = Application.Current.Resources["LOGIN_LABEL"] as Style;
+            var loginLabelStyle = Application.Current.Resources[OverrideStyle.LOGIN_LABEL] as Style;
 
             var compLbl = new Label { Text = Labels.Company, Style = loginLabelStyle };
             var userLbl = new Label { Text = Labels.Username, Style = loginLabelStyle };
@@ -61,14 +62,14 @@ namespace BrabeTra.Portable.Pages
             {
                 Text = $"{Labels.Version} {About.GetAppVersion()}",
                 HorizontalOptions = LayoutOptions.Center,
-                Style = Application.Current.Resources["COPYRIGHT_LABEL"] as Style
+                Style = Application.Current.Resources[OverrideStyle.COPYRIGHT_LABEL] as Style
             };
 
             var copyrightLabel = new Label
             {
                 Text = string.Format(Labels.Copyright, DateTime.Now.Year),
                 HorizontalOptions = LayoutOptions.Center,
-                Style = Application.Current.Resources["COPYRIGHT_LABEL"] as Style
+                Style = Application.Current.Resources[OverrideStyle.COPYRIGHT_LABEL] as Style
             };
 
             BackgroundColor = Color.FromRgb(230,233,235);

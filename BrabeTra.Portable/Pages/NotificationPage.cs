@@ -2,6 +2,8 @@ namespace BrabeTra.Portable.Pages
 {
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
+    using Helpers;
+    using Styles;
     using TaltaLor.Dto.Models.Mobile;
     using Templates;
     using Xamarin.Forms;
@@ -25,7 +27,7 @@ namespace BrabeTra.Portable.Pages
 
             _lastRefreshLabel = new Label
             {
-                Style = Application.Current.Resources["LAST_REFRESH_LABEL"] as Style,
+                Style = Application.Current.Resources[OverrideStyle.LAST_REFRESH_LABEL] as Style,
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalTextAlignment = TextAlignment.Center
             };
@@ -34,7 +36,7 @@ namespace BrabeTra.Portable.Pages
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
-                HeightRequest = 20,
+                HeightRequest = LayoutHelper.LAST_REFRESH_HEIGHT,
                 Children = { _lastRefreshLabel }
             };
 
@@ -67,14 +69,14 @@ namespace BrabeTra.Portable.Pages
             rl.Children.Add(refreshLabelStackLayout,
                 Constraint.Constant(0), Constraint.Constant(0),
                 Constraint.RelativeToParent(parent => parent.Width),
-                Constraint.Constant(20));
+                Constraint.Constant(LayoutHelper.LAST_REFRESH_HEIGHT));
 
             // The list starts where the 20-unit refresh strip ends and takes the rest of the page
             // height, so the two never overlap.
             rl.Children.Add(listView,
-                Constraint.Constant(0), Constraint.Constant(20),
+                Constraint.Constant(0), Constraint.Constant(LayoutHelper.LAST_REFRESH_HEIGHT),
                 Constraint.RelativeToParent(parent => parent.Width),
-                Constraint.RelativeToParent(parent => parent.Height - 20));
+                Constraint.RelativeToParent(parent => parent.Height - LayoutHelper.LAST_REFRESH_HEIGHT));
 
             Content = rl;
             Appearing += OnPageAppearing;

@@ -3,6 +3,7 @@ namespace BrabeTra.Portable.Pages
     using System;
     using Helpers;
     using Resources;
+    using Styles;
     using Templates;
     using Xamarin.Forms;
 
@@ -50,13 +51,13 @@ namespace BrabeTra.Portable.Pages
                     new Label
                     {
                         Text = $"{Labels.Version}: {About.GetAppVersion()}",
-                        Style = Application.Current.Resources["COPYRIGHT_LABEL"] as Style,
+                        Style = Application.Current.Resources[OverrideStyle.COPYRIGHT_LABEL] as Style,
                         HorizontalOptions = LayoutOptions.CenterAndExpand
                     }, 
                     new Label
                     {
                          Text = String.Format(Labels.Copyright, DateTime.Now.Year),
-                         Style = Application.Current.Resources["COPYRIGHT_LABEL"] as Style,
+                         Style = Application.Current.Resources[OverrideStyle.COPYRIGHT_LABEL] as Style,
                          HorizontalOptions = LayoutOptions.CenterAndExpand
                     }
                 }

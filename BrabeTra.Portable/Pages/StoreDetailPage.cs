@@ -70,7 +70,7 @@ namespace BrabeTra.Portable.Pages
                 Constraint.Constant(0),
                 Constraint.RelativeToParent(parent => {
                     return parent.Width;
-                }), Constraint.Constant(20));
+                }), Constraint.Constant(LayoutHelper.LAST_REFRESH_HEIGHT));
 
             _pageRelativeLayout.Children.Add(
                 _detailListView,
@@ -223,7 +223,7 @@ namespace BrabeTra.Portable.Pages
                 Constraint.RelativeToParent(parent =>
                 {
                     return parent.Width;
-                }), Constraint.Constant(50));
+                }), Constraint.Constant(LayoutHelper.NOTIFICATION_HEIGHT));
 
             // The list's original bounds are replaced so it starts right below the banner; the
             // banner's own 10-unit bottom padding supplies the gap, and the height leaves a

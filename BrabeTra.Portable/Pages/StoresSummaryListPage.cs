@@ -171,7 +171,7 @@ namespace BrabeTra.Portable.Pages
 				Constraint.RelativeToParent (parent => {
 					return parent.Width;
 				}),
-				Constraint.Constant (24));
+				Constraint.Constant (LayoutHelper.DATA_HEADER_HEIGHT));
 
 			layoutForScreenSize.Children.Add(_storesSummaryView,
 				Constraint.Constant (0),
@@ -323,7 +323,7 @@ namespace BrabeTra.Portable.Pages
 
 			//next item is store width
 			_header.ColumnDefinitions.Add (new ColumnDefinition	{
-				Width = new GridLength (135, GridUnitType.Absolute),	
+				Width = new GridLength (LayoutHelper.STORE_NAME_COLUMN_WIDTH, GridUnitType.Absolute),	
 			});
 
 			_header.Children.Add (
@@ -337,7 +337,7 @@ namespace BrabeTra.Portable.Pages
 
 			//next item is the store divider bar...width set to 2
 			_header.ColumnDefinitions.Add (new ColumnDefinition {
-				Width = new GridLength(2, GridUnitType.Absolute),
+				Width = new GridLength(LayoutHelper.STORE_NAME_COLUMN_DIVIDER, GridUnitType.Absolute),
 			});
 			_header.Children.Add (new BoxView {
 				BackgroundColor = Color.FromHex ("D5D6D7"),
@@ -351,14 +351,14 @@ namespace BrabeTra.Portable.Pages
 				if (_header.ColumnDefinitions.Sum (
 					v => {
 						return v.Width.Value;
-					}) + 80 > _width) {
+					}) + LayoutHelper.DATA_COLUMN_WIDTH > _width) {
 
 					haveRoomForAllHeaders = false;
 					break;
 				}
 
 				_header.ColumnDefinitions.Add (new ColumnDefinition { 
-					Width = new GridLength (80, GridUnitType.Absolute),
+					Width = new GridLength (LayoutHelper.DATA_COLUMN_WIDTH, GridUnitType.Absolute),
 				});
 
 				_header.Children.Add (
@@ -373,12 +373,12 @@ namespace BrabeTra.Portable.Pages
 
 				_header.ColumnDefinitions.Add (
 					new ColumnDefinition { 
-						Width = new GridLength (5, GridUnitType.Absolute),
+						Width = new GridLength (LayoutHelper.DATA_COLUMN_SPACER, GridUnitType.Absolute),
 					});
 
 				_header.ColumnDefinitions.Add (
 					new ColumnDefinition{
-						Width = new GridLength (1, GridUnitType.Absolute),
+						Width = new GridLength (LayoutHelper.DATA_COLUMN_DIVIDER, GridUnitType.Absolute),
 					});
 
 				//this is the divider bar in between grid items
@@ -391,13 +391,13 @@ namespace BrabeTra.Portable.Pages
 			if (!haveRoomForAllHeaders) {
 
 				_header.ColumnDefinitions.Add (new ColumnDefinition { 
-					Width = new GridLength (80, GridUnitType.Absolute),
+					Width = new GridLength (LayoutHelper.DATA_COLUMN_WIDTH, GridUnitType.Absolute),
 				});
 	
 			}
 			
 			_header.RowDefinitions.Add (new RowDefinition {
-				Height = new GridLength (4, GridUnitType.Absolute),
+				Height = new GridLength (LayoutHelper.DATA_HEADER_BOTTOM_BORDER_HEIGHT, GridUnitType.Absolute),
 			});
 
 			//bottom line of header is a yellow line

@@ -1,6 +1,7 @@
 using TaltaLor.Dto.Models.Mobile;
 using BrabeTra.Portable.Controls;
 using BrabeTra.Portable.DataAccess;
+using BrabeTra.Portable.Helpers;
 using BrabeTra.Portable.Styles;
 using BrabeTra.Resources;
 using System.Linq;
@@ -39,11 +40,11 @@ namespace BrabeTra.Portable.Pages.Templates
                 BackgroundColor = bgColor,
                 ColumnSpacing = 0,
                 RowSpacing = 0,
-                RowDefinitions = { new RowDefinition(),new RowDefinition { Height = new GridLength(2, GridUnitType.Absolute)} 
+                RowDefinitions = { new RowDefinition(),new RowDefinition { Height = new GridLength(LayoutHelper.DATA_ROW_DIVIDER, GridUnitType.Absolute)} 
                 },
                 ColumnDefinitions = {
                     new ColumnDefinition { Width = new GridLength(5, GridUnitType.Absolute)},
-                    new ColumnDefinition { Width = new GridLength(135, GridUnitType.Absolute)}
+                    new ColumnDefinition { Width = new GridLength(LayoutHelper.STORE_NAME_COLUMN_WIDTH, GridUnitType.Absolute)}
                 }
             };
 
@@ -64,7 +65,7 @@ namespace BrabeTra.Portable.Pages.Templates
 
             // A 2-unit separator column comes after the 5-unit margin and the 135-unit name
             // column, so 142 units are used before any values.
-            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(2, GridUnitType.Absolute) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(LayoutHelper.STORE_NAME_COLUMN_DIVIDER, GridUnitType.Absolute) });
 
             var storeDivider = new BoxView { 
                 BackgroundColor = Color.FromHex("D5D6D7")};
@@ -84,13 +85,13 @@ namespace BrabeTra.Portable.Pages.Templates
 
                 // Values that would overflow the row width are dropped. With a width of 400, three
                 // values fit (142 + 3 × 86 = 400) and a fourth is cut off.
-                if (possibleWidth + 80 > binding.Width)
+                if (possibleWidth + LayoutHelper.DATA_COLUMN_WIDTH > binding.Width)
                 {
                     haveRoomForAllValues = false;
                     break;
                 }
 
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(80, GridUnitType.Absolute) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(LayoutHelper.DATA_COLUMN_WIDTH, GridUnitType.Absolute) });
 
                 // As in the detail cells, status colours are hidden when the business date is
                 // today.
@@ -108,10 +109,10 @@ namespace BrabeTra.Portable.Pages.Templates
                 grid.Children.Add(valueBottomBorder, grid.ColumnDefinitions.Count - 1, 1);
                 Grid.SetColumnSpan(valueBottomBorder, 2);
 
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(5, GridUnitType.Absolute) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(LayoutHelper.DATA_COLUMN_SPACER, GridUnitType.Absolute) });
                 grid.Children.Add(new BoxView { BackgroundColor = color }, grid.ColumnDefinitions.Count - 1, 0);
 
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Absolute) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(LayoutHelper.DATA_COLUMN_DIVIDER, GridUnitType.Absolute) });
 
                 var valueDivider = new BoxView { BackgroundColor = Color.FromHex("C8CACB") };
 
@@ -123,7 +124,7 @@ namespace BrabeTra.Portable.Pages.Templates
             // below lands in it.
             if (!haveRoomForAllValues)
             {
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(80, GridUnitType.Absolute) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(LayoutHelper.DATA_COLUMN_WIDTH, GridUnitType.Absolute) });
             }
 
             var lastBottomBorder = new BoxView { Color = Color.FromHex("FFE4AA") };
